@@ -163,7 +163,7 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
                                 dtNew.Rows[i][sepColSeq[j].Trim().ToString()] = dsRes.Tables[0].Rows[i][sepColSeq[j].Trim().ToString()];
                             }
                         }
-                        strRes = FT.FECommonMethod.ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                        strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
                         Page.Response.Write(strRes);
                         return true;
                     }
