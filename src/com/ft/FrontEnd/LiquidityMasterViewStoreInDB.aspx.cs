@@ -2,6 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Data;
+using System.Data.Common;
 using System.Collections.Specialized;
 using System.Security.Cryptography;
 using System.Text;
@@ -146,7 +147,7 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
 
 
                 string strConn = string.Empty;
-                strConn = "Server="+DBIP+"; " + "DataBase=" + DBName + "; Uid=" + DBUID + "; Pwd=" + DBPWD;
+                strConn = new DbConnectionStringBuilder { { "Server", DBIP }, { "DataBase", DBName }, { "Uid", DBUID }, { "Pwd", DBPWD } }.ConnectionString;
                 Database DB = DatabaseFactory.CreateDatabase(strConn, true);
                 if (oprflag == "4")
                 {
@@ -164,7 +165,7 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
                             }
                         }
                         strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
-                        Page.Response.Write(strRes);
+                        Page.Response.Write(HttpUtility.HtmlEncode(strRes));
                         return true;
                     }
                     else
