@@ -48,12 +48,12 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
             try
             {
 
-                string paramType = Convert.ToString(Request.QueryString["type"]);
+                string paramType = Request.QueryString["type"];
                 if ((paramType == "1") || (paramType == "2"))
                 {
                     if (Request.QueryString["enct"] != null)
                     {
-                        string enct = Convert.ToString(Request.QueryString["enct"]);
+                        string enct = Request.QueryString["enct"];
 
                         if (paramType == "1")
                         {
@@ -109,25 +109,25 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
                     DBPWD = nvQS["DBPWD"].Trim();
                 }
                 if (nvQS["mktseg"] != null){
-                    mktseg = nvQS["mktseg"].ToString().Trim().Length > 0 ? nvQS["mktseg"].Trim() : "0";
+                    mktseg = nvQS["mktseg"].Trim().Length > 0 ? nvQS["mktseg"].Trim() : "0";
                 }
                 if (nvQS["scripcode"] != null){
-                    scripcode = nvQS["scripcode"].ToString().Trim().Length > 0 ? nvQS["scripcode"].Trim() : "0";
+                    scripcode = nvQS["scripcode"].Trim().Length > 0 ? nvQS["scripcode"].Trim() : "0";
                 }
                 if (nvQS["totalrange"] != null){
-                    totalrange = nvQS["totalrange"].ToString().Trim().Length > 0 ? nvQS["totalrange"].Trim() : "0";
+                    totalrange = nvQS["totalrange"].Trim().Length > 0 ? nvQS["totalrange"].Trim() : "0";
                 }
                 if (nvQS["liquidrange"] != null){
-                    liquidrange = nvQS["liquidrange"].ToString().Trim().Length > 0 ? nvQS["liquidrange"].Trim() : "0";
+                    liquidrange = nvQS["liquidrange"].Trim().Length > 0 ? nvQS["liquidrange"].Trim() : "0";
                 }
                 if (nvQS["dayminmax"] != null){
-                    dayminmax = nvQS["dayminmax"].ToString().Trim().Length > 0 ? nvQS["dayminmax"].Trim() : "0";
+                    dayminmax = nvQS["dayminmax"].Trim().Length > 0 ? nvQS["dayminmax"].Trim() : "0";
                 }
                 if (nvQS["liquidper"] != null){
-                    liquidper = nvQS["liquidper"].ToString().Trim().Length > 0 ? nvQS["liquidper"].Trim() : "0";
+                    liquidper = nvQS["liquidper"].Trim().Length > 0 ? nvQS["liquidper"].Trim() : "0";
                 }
                 if (nvQS["oprflag"] != null){
-                    oprflag = nvQS["oprflag"].ToString().Trim().Length > 0 ? nvQS["oprflag"].Trim() : "0";
+                    oprflag = nvQS["oprflag"].Trim().Length > 0 ? nvQS["oprflag"].Trim() : "0";
                 }
                 if (nvQS["colsep"] != null){
                     colsep = nvQS["colsep"].Trim();
@@ -141,13 +141,12 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
                 {
                     for (int i = 0; i < sepColSeq.Length; i++)
                     {
-                        dtNew.Columns.Add(sepColSeq[i].Trim().ToString());
+                        dtNew.Columns.Add(sepColSeq[i].Trim());
                     }
                 }
 
 
-                string strConn = string.Empty;
-                strConn = new DbConnectionStringBuilder { { "Server", DBIP }, { "DataBase", DBName }, { "Uid", DBUID }, { "Pwd", DBPWD } }.ConnectionString;
+                string strConn = new DbConnectionStringBuilder { { "Server", DBIP }, { "DataBase", DBName }, { "Uid", DBUID }, { "Pwd", DBPWD } }.ConnectionString;
                 Database DB = DatabaseFactory.CreateDatabase(strConn, true);
                 if (oprflag == "4")
                 {
@@ -161,10 +160,10 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
 
                             for (int j = 0; j < sepColSeq.Length; j++)
                             {
-                                dtNew.Rows[i][sepColSeq[j].Trim().ToString()] = dsRes.Tables[0].Rows[i][sepColSeq[j].Trim().ToString()];
+                                dtNew.Rows[i][sepColSeq[j].Trim()] = dsRes.Tables[0].Rows[i][sepColSeq[j].Trim()];
                             }
                         }
-                        strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                        strRes = ProcessDataTable(dtNew, colsep, rowsep);
                         Page.Response.Write(HttpUtility.HtmlEncode(strRes));
                         return true;
                     }
@@ -231,7 +230,7 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
                     }
                 }
             }
-            strData = sb.ToString(0, sb.Length);
+            strData = sb.ToString();
 
         }
         catch (Exception)
