@@ -211,16 +211,15 @@ public partial class FrontEnd_LiquidityMasterViewStoreInDB : FT.BasePageUI
         {
             int ncol = dt.Columns.Count;
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; (i <= (dt.Rows.Count - 1)); i++)
+            for (int i = 0; i < dt.Rows.Count; i++)
             {
                 if (sb.Length != 0)
                 {
                     sb.Append(rowsep);
                 }
-                for (int j = 0; (j <= (ncol - 1)); j++)
+                for (int j = 0; j < ncol; j++)
                 {
-                    if (((ncol == 1)
-                                || (j == (ncol - 1))))
+                    if (ncol == 1 || j == ncol - 1)
                     {
                         sb.Append(dt.Rows[i][j].ToString());
                     }
